@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum ErrorType
+{
+    loginError,
+    emailValidation,
+    ApiValidation,
+    InternetConnection,
+    AskQuestionEmpty,
+}

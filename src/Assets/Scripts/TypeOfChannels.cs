@@ -1,0 +1,4 @@
+public enum TypeOfChannels
+{
+    LIVE,MOVIE,SERIES,EPISODE
+}

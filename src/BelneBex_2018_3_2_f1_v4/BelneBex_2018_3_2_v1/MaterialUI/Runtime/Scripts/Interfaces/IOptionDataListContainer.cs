@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace MaterialUI
+{
+    public interface IOptionDataListContainer
+    {
+	    OptionDataList optionDataList { get; set; }
+    }
+}

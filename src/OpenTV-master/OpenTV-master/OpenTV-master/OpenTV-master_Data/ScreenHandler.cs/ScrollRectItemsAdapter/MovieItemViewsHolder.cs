@@ -1,0 +1,17 @@
+using frame8.Logic.Misc.Visual.UI.ScrollRectItemsAdapter;
+using frame8.Logic.Misc.Other.Extensions;
+using UnityEngine.UI;
+
+public class MovieItemViewsHolder : BaseItemViewsHolder
+{      
+	public Image movieImg;
+    public MoviePoster moviecPOS;
+	public override void CollectViews()
+	{
+		base.CollectViews();
+
+		root.GetComponentAtPath("MovieImg", out movieImg);
+        moviecPOS = root.GetComponent<MoviePoster>();
+    }
+	
+}
