@@ -289,7 +289,7 @@ public class MovieInformation : MonoBehaviour
         GameController.Instance.vlcPlayer_Mov.Play();
     }
 
-    string CreateLiveVideoURL(string streamID, string api, string extension)
+    public string CreateLiveVideoURL(string streamID, string api, string extension)
     {
         if (GameController.Instance.CurrentUserData.server_info.server_protocol == "http")
         {

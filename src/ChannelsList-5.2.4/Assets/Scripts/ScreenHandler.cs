@@ -699,7 +699,7 @@ public class ScreenHandler : MonoBehaviour {
                 {                    
                     var obj = Instantiate(ChannelTemplate, ChannelList_Parent);
                     obj.transform.localScale = Vector3.one;
-                    obj.GetComponent<Categorys>().Init(GameController.Instance.CurrentUserChannels.categories_SeriesStream[x].category_name, GameController.Instance.CurrentUserChannels.categories_SeriesStream[x].availableChannel.Count.ToString(), GameController.Instance.CurrentUserChannels.categories_SeriesStream[x], null);                    
+                    obj.GetComponent<Categorys>().Init(GameController.Instance.CurrentUserChannels.categories_SeriesStream[x].category_name, GameController.Instance.CurrentUserChannels.categories_SeriesStream[x].availableChannel_Stream.Count.ToString(), GameController.Instance.CurrentUserChannels.categories_SeriesStream[x], null);                    
                     x += 1;
                     yield return true;
                 }
@@ -769,7 +769,7 @@ public class ScreenHandler : MonoBehaviour {
                 {
                     var obj = Instantiate(ChannelLISTTemplate, ChannelListing_Parent);
                     obj.transform.localScale = Vector3.one;
-                    obj.GetComponent<CateegoryTemplate>().Init(AvailableChannelLive[i]);
+                    obj.GetComponent<VideoPanelChannel>().Init(AvailableChannelLive[i]);
                     if (i % 100 == 0) yield return true;
                 }
             }
@@ -787,7 +787,7 @@ public class ScreenHandler : MonoBehaviour {
                 {
                     var obj = Instantiate(ChannelLISTTemplate, ChannelListing_Parent);
                     obj.transform.localScale = Vector3.one;
-                    obj.GetComponent<CateegoryTemplate>().Init(catergory.availableChannel[i]);
+                    obj.GetComponent<VideoPanelChannel>().Init(catergory.availableChannel[i]);
                     if (i % 100 == 0) yield return true;
                 }
             }
@@ -806,7 +806,7 @@ public class ScreenHandler : MonoBehaviour {
             {
                 var obj = Instantiate(ChannelLISTTemplate, ChannelListing_Parent);
                 obj.transform.localScale = Vector3.one;
-                obj.GetComponent<CateegoryTemplate>().Init(GameController.Instance.CurrentUserChannels.available_channels_LiveStream[i]);
+                obj.GetComponent<VideoPanelChannel>().Init(GameController.Instance.CurrentUserChannels.available_channels_LiveStream[i]);
                 if (i % 50 == 0) yield return true;
             }
         }
