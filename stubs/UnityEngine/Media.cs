@@ -125,7 +125,7 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture.name + " " + rect.width + "x" + rect.height };
+            return new Sprite { texture = texture, rect = rect, name = (texture.name + " " + rect.width + "x" + rect.height).Trim() };
         }
     }
 
