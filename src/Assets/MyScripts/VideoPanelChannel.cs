@@ -102,7 +102,7 @@ public class VideoPanelChannel : MonoBehaviour
         else
         { 
             GameController.Instance.channelIndex =
-            GameController.Instance.CurrentCategories.availableChannel.IndexOf(mChannel);
+            GameController.Instance.CurrentCategories.availableChannel.Count - 1;
         }
     }
 
@@ -111,8 +111,7 @@ public class VideoPanelChannel : MonoBehaviour
         GameController.Instance.channelIndex--;
         if (GameController.Instance.channelIndex < 0)
         {
-            GameController.Instance.channelIndex =
-            GameController.Instance.CurrentCategories.availableChannel.IndexOf(mChannel);
+            GameController.Instance.channelIndex = 0;
         }
         else
         {

@@ -22,7 +22,7 @@ public class ManageUser : MonoBehaviour, IPointerClickHandler
     IEnumerator Login()
     {
         WWWForm form = new WWWForm();
-        string url = userdata.server_info.server_protocol + "://" + userdata.server_info.url + "/" +
+        string url = CreateURL() + "/" +
             GameController.Instance.APIhandlerInstance.loginApi + "username=" + userdata.user_info.username + "&password=" + userdata.user_info.password;
         using (WWW www = new WWW(url))
         {
