@@ -65,7 +65,7 @@ namespace OpenTV.Example
                 ?? shown.FirstOrDefault(t => t.GetComponent<Text>()?.text == target)?.gameObject;
         }
 
-        static IEnumerable<Transform> Shown(Transform transform)
+        public static IEnumerable<Transform> Shown(Transform transform)
         {
             if (!transform.gameObject.activeInHierarchy) yield break;
             yield return transform;

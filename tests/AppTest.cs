@@ -71,12 +71,21 @@ public abstract class AppTest : IClassFixture<ServerFixture>, IDisposable
         while (!condition())
         {
             Assert.True(clock.Elapsed < TimeSpan.FromSeconds(30), "timed out waiting for " + what);
-            Engine.Frame(0.05f);
+            Engine.Frame(0.02f);
             Thread.Sleep(1);
         }
     }
 
     protected string Screen => Host.Screen();
+
+    /// <summary>The texts of the active objects with this name, in the order they show.</summary>
+    protected List<string> Texts(string name) =>
+        Host.Shown(Host.Root.transform).Where(t => t.name == name).Select(t => t.GetComponent<Text>().text).ToList();
+
+    /// <summary>The last message of the toast, shown or since hidden.</summary>
+    protected string Toast => Host.Root.transform.Find("ErrorManager/Toast/ErrorText").GetComponent<Text>().text;
+
+    protected PlayVLC Player(string name) => Host.Root.transform.Find(name).GetComponent<PlayVLC>();
 
     protected void Do(params string[] commands)
     {
