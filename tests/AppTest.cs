@@ -103,11 +103,10 @@ public abstract class AppTest : IClassFixture<ServerFixture>, IDisposable
         Do("click Login");
     }
 
-    /// <summary>Logs in and waits until the catalogue is loaded and cached.</summary>
+    /// <summary>Logs in and waits until the dashboard shows with the catalogue loaded, from the server or the cache.</summary>
     protected void LogInLoaded(string user = "demo", string password = "demo123", bool remember = false)
     {
         LogIn(user, password, remember);
-        Until(() => File.Exists(Path.Combine(DataPath, "USERCHANNELDATA.bin")), "the catalogue cache");
-        Step(1.5f);
+        Until(() => Screen.Contains("DashBoard") && !Screen.Contains("LoaderObj"), "the catalogue");
     }
 }
