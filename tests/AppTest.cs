@@ -92,6 +92,13 @@ public abstract class AppTest : IClassFixture<ServerFixture>, IDisposable
         foreach (var command in commands) Assert.Equal("", Host.Execute(command));
     }
 
+    /// <summary>Sorts the list on screen through the menu's sort panel.</summary>
+    protected void Sort(string order)
+    {
+        Do("choose MenuPanel Sort", "click " + order, "click SortPanel/CloseButton");
+        Step(2);
+    }
+
     protected void UntilShown(string text) => Until(() => Screen.Contains(text), text);
 
     protected string TextOf(string target) => Host.Find(target).GetComponent<Text>().text;

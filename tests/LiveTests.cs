@@ -18,12 +18,6 @@ public class LiveTests : AppTest
         Step(0.5f);
     }
 
-    void Sort(string order)
-    {
-        Do("choose MenuPanel Sort", "click " + order, "click SortPanel/CloseButton");
-        Step(0.5f);
-    }
-
     [Fact]
     public void TheCatalogueIsCachedWithAToastAndTheNextLoginReadsTheCache()
     {

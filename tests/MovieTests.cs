@@ -6,12 +6,6 @@ public class MovieTests : AppTest
 {
     public MovieTests(ServerFixture fixture) : base(fixture) { }
 
-    void Sort(string order)
-    {
-        Do("choose MenuPanel Sort", "click " + order, "click SortPanel/CloseButton");
-        Step(2);
-    }
-
     void OpenMovie(string name)
     {
         Do("click " + name);

@@ -6,12 +6,6 @@ public class SeriesTests : AppTest
 {
     public SeriesTests(ServerFixture fixture) : base(fixture) { }
 
-    void Sort(string order)
-    {
-        Do("choose MenuPanel Sort", "click " + order, "click SortPanel/CloseButton");
-        Step(2);
-    }
-
     void OpenSeries(string name)
     {
         LogInLoaded();
