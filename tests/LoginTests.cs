@@ -106,5 +106,10 @@ public class LoginTests : AppTest
         Assert.Empty(DataHandler.GetUsersdata());
         Assert.Contains("LoginPanel", Screen.Replace("ClientLoginPanel", ""));
         Assert.Equal(0, UnityEngine.PlayerPrefs.GetInt("PlayerLoginOnce"));
+
+        Do("type LoginPanel/Url " + Fixture.Server.Address, "type LoginPanel/NickName Living room",
+            "type LoginPanel/UserName forever", "type LoginPanel/Password forever123", "click Add User");
+        Until(() => Screen.Contains("DashBoard"), "the dashboard");
+        Assert.Equal("Living room", TextOf("LoggedIn"));
     }
 }
