@@ -90,8 +90,8 @@ namespace UnityEngine
             foreach (var component in go.components)
             {
                 component.destroyed = true;
-                foreach (var coroutine in coroutines.Where(c => c.owner == component)) coroutine.done = true;
-                invokes.RemoveAll(i => i.owner == component);
+                foreach (var coroutine in coroutines.Where(c => ReferenceEquals(c.owner, component))) coroutine.done = true;
+                invokes.RemoveAll(i => ReferenceEquals(i.owner, component));
             }
             go.destroyed = true;
             objects.Remove(go);
@@ -127,7 +127,7 @@ namespace UnityEngine
 
         internal static void Disable(MonoBehaviour behaviour)
         {
-            foreach (var coroutine in coroutines.Where(c => c.owner == behaviour)) coroutine.done = true;
+            foreach (var coroutine in coroutines.Where(c => ReferenceEquals(c.owner, behaviour))) coroutine.done = true;
             if (!behaviour.onEnableCalled) return;
             behaviour.onEnableCalled = false;
             Call(behaviour, "OnDisable");

@@ -137,7 +137,7 @@ namespace UnityEngine
 
         public void StopAllCoroutines()
         {
-            foreach (var coroutine in Engine.coroutines.Where(c => c.owner == this)) coroutine.done = true;
+            foreach (var coroutine in Engine.coroutines.Where(c => ReferenceEquals(c.owner, this))) coroutine.done = true;
         }
 
         public void Invoke(string methodName, float time)
