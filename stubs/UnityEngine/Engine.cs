@@ -79,7 +79,9 @@ namespace UnityEngine
         {
             var go = obj as GameObject ?? ((Component)obj).gameObject;
             if (obj is Component) { go.components.Remove((Component)obj); obj.destroyed = true; return; }
-            if (go.activeInHierarchy) Propagate(go, false);
+            bool wasActive = go.activeInHierarchy;
+            go.active = false;
+            if (wasActive) Propagate(go, false);
             go.transform.SetParent(null);
             MarkDestroyed(go);
         }
@@ -161,12 +163,9 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -209,7 +208,7 @@ namespace UnityEngine
                     continue;
                 }
                 var current = routine.Current;
-                if (current is IEnumerator nested && !(current is CustomYieldInstruction))
+                if (current is IEnumerator nested)
                 {
                     stack.Push(nested);
                     continue;
@@ -230,7 +229,7 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
     }
 
-    public enum KeyCode { None, Escape, Return, Space }
+    public enum KeyCode { Escape }
 
     public static class Input
     {

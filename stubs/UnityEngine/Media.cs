@@ -162,7 +162,6 @@ namespace UnityEngine
 
         public string url { get; private set; }
         public override bool keepWaiting { get { return !request.IsCompleted; } }
-        public bool isDone { get { return request.IsCompleted; } }
         public byte[] bytes { get { return data ?? new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
         public string error { get { return failure; } }

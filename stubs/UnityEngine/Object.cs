@@ -40,7 +40,6 @@ namespace UnityEngine
         /// <summary>A prefab lies outside the scene: it and its children are never active in the hierarchy.</summary>
         public bool isPrefab;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
