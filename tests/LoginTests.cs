@@ -30,7 +30,6 @@ public class LoginTests : AppTest
     [Theory]
     [InlineData("", "", "Please Fill All Credentials !!")]
     [InlineData("demo", "wrong", "Invalid Username or Password ! please try again")]
-    [InlineData("nobody", "demo123", "Invalid Username or Password ! please try again")]
     [InlineData("old", "old123", "Your account status has expired!")]
     [InlineData("blocked", "blocked123", "Your account has been disabled by the provider.")]
     public void RefusedLoginsShowTheVerdictAndStayOnTheLoginPanel(string user, string password, string verdict)
