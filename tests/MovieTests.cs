@@ -104,12 +104,14 @@ public class MovieTests : AppTest
         Assert.Equal("Road Fury", TextOf("MoviePlayer/MovieName"));
 
         Do("click MoviePlayer/Next");
-        Step(0.1f);
+        Until(() => player.playing && TextOf("MoviePlayer/MovieName") == "Hard Day", "the next movie");
         Assert.EndsWith("/1002.mp4", player.nowPlaying);
-        Assert.Equal("Hard Day", TextOf("MoviePlayer/MovieName"));
+        Do("click MoviePlayer/Next");
+        Until(() => player.playing && TextOf("MoviePlayer/MovieName") == "Flying High", "the next movie");
+        Assert.EndsWith("/1101.mkv", player.nowPlaying);
         Do("click MoviePlayer/Previous");
-        Step(0.1f);
-        Assert.EndsWith("/1001.mp4", player.nowPlaying);
+        Until(() => player.playing && TextOf("MoviePlayer/MovieName") == "Hard Day", "the previous movie");
+        Assert.EndsWith("/1002.mp4", player.nowPlaying);
 
         Do("click MoviePlayer/VolumeDown");
         Assert.Equal(90, player.volume);

@@ -247,7 +247,7 @@ public class MovieInformation : MonoBehaviour
             gameController.currentAvailableChannel = mChannel;
             moviename_OnVlcPanel.text = mChannel.name;
 
-            StartCoroutine(GameController.Instance.APIhandlerInstance.Movie_Info(mChannel.stream_id.ToString()));
+            yield return StartCoroutine(GameController.Instance.APIhandlerInstance.Movie_Info(mChannel.stream_id.ToString()));
             GameController.Instance.vlcPlayerObj_Mov.SetActive(true);
             GameController.Instance.vlcPlayer_Mov.VideoPaths[0] = CreateLiveVideoURL(mChannel.stream_id.ToString(), "movie", GameController.Instance.currentMovieInfo.movie_data.container_extension);
             GameController.Instance.vlcPlayer_Mov.Play();
@@ -280,7 +280,7 @@ public class MovieInformation : MonoBehaviour
 
         mChannel = GameController.Instance.CurrentUserChannels.available_channele_Movie[GameController.Instance.MovieIndex];
 
-        StartCoroutine(GameController.Instance.APIhandlerInstance.Movie_Info(mChannel.stream_id.ToString()));
+        yield return StartCoroutine(GameController.Instance.APIhandlerInstance.Movie_Info(mChannel.stream_id.ToString()));
         gameController.currentAvailableChannel = mChannel;
 
         moviename_OnVlcPanel.text = mChannel.name;
