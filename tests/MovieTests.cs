@@ -112,6 +112,7 @@ public class MovieTests : AppTest
         Do("click MoviePlayer/Previous");
         Until(() => player.playing && TextOf("MoviePlayer/MovieName") == "Hard Day", "the previous movie");
         Assert.EndsWith("/1002.mp4", player.nowPlaying);
+        Assert.Equal("Hard Day", TextOf("MovieInfo/MovieName"));
 
         Do("click MoviePlayer/VolumeDown");
         Assert.Equal(90, player.volume);

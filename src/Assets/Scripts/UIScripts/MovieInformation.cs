@@ -280,8 +280,8 @@ public class MovieInformation : MonoBehaviour
 
         mChannel = GameController.Instance.CurrentUserChannels.available_channele_Movie[GameController.Instance.MovieIndex];
 
-        yield return StartCoroutine(GameController.Instance.APIhandlerInstance.Movie_Info(mChannel.stream_id.ToString()));
         gameController.currentAvailableChannel = mChannel;
+        yield return StartCoroutine(GameController.Instance.APIhandlerInstance.Movie_Info(mChannel.stream_id.ToString()));
 
         moviename_OnVlcPanel.text = mChannel.name;
         GameController.Instance.vlcPlayerObj_Mov.SetActive(true);
