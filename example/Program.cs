@@ -45,9 +45,9 @@ namespace OpenTV.Example
                 if (now >= waitUntil && commands.TryTake(out var command))
                 {
                     Console.WriteLine("> " + command);
-                    var parts = command.Trim().Split(' ');
+                    var parts = command.Trim().Split(' ', 2);
                     if (parts[0] == "quit") break;
-                    if (parts[0] == "wait") waitUntil = now + double.Parse(parts[1]);
+                    if (parts[0] == "wait" && parts.Length > 1 && double.TryParse(parts[1], out var seconds)) waitUntil = now + seconds;
                     else Console.Write(Terminated(host.Execute(command)));
                 }
                 else if (now >= waitUntil && commands.IsCompleted) break;

@@ -43,6 +43,26 @@ public class LoginTests : AppTest
     }
 
     [Fact]
+    public void APasswordWithReservedCharactersLogsInLoadsPlaysAndLogsInFromTheSavedUsers()
+    {
+        LogInLoaded("family", "fun&games+tv #1", remember: true);
+        Assert.Equal("December 31,2034", TextOf("ExpDate"));
+        Do("click Live TV");
+        Step(0.5f);
+        Do("click News");
+        Step(0.5f);
+        Do("click City News");
+        Step(0.1f);
+        Assert.EndsWith("/live/family/fun%26games%2Btv%20%231/102.ts", Player("ChannelList/Player").nowPlaying);
+
+        Start();
+        Do("click Manage Users", "click family");
+        Until(() => Screen.Contains("DashBoard"), "the dashboard");
+        Do("click Account Info");
+        Assert.Equal("December 31,2034", TextOf("ExpiryDate"));
+    }
+
+    [Fact]
     public void AccountInfoShowsStatusExpiryTrialConnectionsAndCreation()
     {
         LogInLoaded();

@@ -45,14 +45,21 @@ public class MovieTests : AppTest
         Do("click Movies");
         Step(2);
         OpenMovie("Hard Day");
-        Assert.Equal(new[] { "Hard Day: a film from 1988.", "J. McTiernan", "1988-06-01", "Action", "B. Willis" },
-            new[] { "Description", "DirectedBy", "ReleaseDate", "Genre", "StarCast" }.Select(TextOf));
-        UntilShown("Cover <" + Fixture.Server.Address + "/images/");
+        Assert.Equal(new[] { "Hard Day: a film from 1988.", "J. McTiernan", "01:40:00", "1988-06-01", "Action", "B. Willis" },
+            new[] { "Description", "DirectedBy", "Duration", "ReleaseDate", "Genre", "StarCast" }.Select(TextOf));
+        UntilShown("Cover <" + Fixture.Server.Address + "/images/cover.png");
         UntilShown("Backdrop <" + Fixture.Server.Address + "/images/backdrop.png 320x180>");
+
+        Until(() => !Screen.Contains("LoaderObj"), "the loader to hide");
+        Do("click MovieInfo/BackButton");
+        Until(() => !Screen.Contains("LoaderObj") && Texts("Name").Contains("Same Day Again"), "the movie list without the loader");
+        OpenMovie("Same Day Again");
+        Assert.Equal("01:35:00", TextOf("Duration"));
+        Until(() => Host.Find("MovieInfo/Cover")?.GetComponent<UnityEngine.UI.Image>().sprite.name.EndsWith("200x300") == true, "the cover");
     }
 
     [Theory]
-    [InlineData("Flying High", "Star1 <fullStar>|Star2 <fullStar>|Star3 <fullStar>")]
+    [InlineData("Flying High", "Star1 <fullStar>|Star2 <fullStar>|Star3 <fullStar>|Star4 <halfStar>")]
     [InlineData("Hard Day", "Star1 <fullStar>|Star2 <fullStar>|Star3 <fullStar>|Star4 <halfStar>")]
     [InlineData("Road Fury", "Star1 <fullStar>|Star2 <fullStar>|Star3 <fullStar>|Star4 <fullStar>|Star5 <halfStar>")]
     [InlineData("Same Day Again", "")]
@@ -138,8 +145,8 @@ public class MovieTests : AppTest
         LogInLoaded();
         Do("click Movie Categories");
         Step(1);
-        Assert.Equal(new[] { "ALL", "FAVOURITES", "", "Action", "Comedy", "", "" }, Texts("Name"));
-        Assert.Equal(new[] { "4", "0", "", "2", "2", "", "" }, Texts("Count"));
+        Assert.Equal(new[] { "ALL", "FAVOURITES", "Action", "Comedy" }, Texts("Name"));
+        Assert.Equal(new[] { "4", "0", "2", "2" }, Texts("Count"));
         Do("click CategoryList/BackButton", "click Series Categories");
         Step(1);
         Assert.Equal(new[] { "ALL", "FAVOURITES", "FAVOURITES", "Crime", "Sci-Fi", "Documentary", "UNCATEGORIES" }, Texts("Name"));

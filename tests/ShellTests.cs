@@ -72,6 +72,21 @@ public class ShellTests : AppTest
     }
 
     [Fact]
+    public void TheHostTakesAWaitWithoutASecondsNumber()
+    {
+        Engine.Reset();
+        var input = Console.In;
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetIn(new StringReader("wait\nwait soon\nwait  0.1\nshow\n"));
+        Console.SetOut(output);
+        try { OpenTV.Example.Program.Main(new[] { "--server", Fixture.Server.Address, "--data", DataPath }); }
+        finally { Console.SetIn(input); Console.SetOut(console); }
+        Assert.Contains("commands: click, rclick, type, choose, key, wait, show, quit", output.ToString());
+        Assert.Contains("ClientLoginPanel", output.ToString());
+    }
+
+    [Fact]
     public void ComingSoonToastHidesItselfTheClockTicksAndTheLoaderShowsWhileLoading()
     {
         LogIn();

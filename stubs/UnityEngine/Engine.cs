@@ -77,6 +77,7 @@ namespace UnityEngine
 
         static void DestroyNow(Object obj)
         {
+            if (!(obj is GameObject) && !(obj is Component)) { obj.destroyed = true; return; }
             var go = obj as GameObject ?? ((Component)obj).gameObject;
             if (obj is Component) { go.components.Remove((Component)obj); obj.destroyed = true; return; }
             bool wasActive = go.activeInHierarchy;
@@ -91,6 +92,7 @@ namespace UnityEngine
             foreach (Transform child in go.transform) MarkDestroyed(child.gameObject);
             foreach (var component in go.components)
             {
+                if (component is MonoBehaviour behaviour && behaviour.awoken) Call(behaviour, "OnDestroy");
                 component.destroyed = true;
                 foreach (var coroutine in coroutines.Where(c => ReferenceEquals(c.owner, component))) coroutine.done = true;
                 invokes.RemoveAll(i => ReferenceEquals(i.owner, component));

@@ -1,5 +1,5 @@
 // Stand-in for Unity's object model: Object, GameObject, Component, Behaviour, MonoBehaviour,
-// Transform and RectTransform, with the life cycle (Awake, OnEnable, Start, OnDisable) that Unity runs.
+// Transform and RectTransform, with the life cycle (Awake, OnEnable, Start, OnDisable, OnDestroy) that Unity runs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -133,6 +133,8 @@ namespace UnityEngine
             coroutine.Step();
             return coroutine;
         }
+
+        public void StopCoroutine(Coroutine routine) { routine.done = true; }
 
         public void StopAllCoroutines()
         {

@@ -20,6 +20,7 @@ public class VideoPanelChannel : MonoBehaviour
 
     //variable for mute
     bool blnMute;
+    Coroutine playRoutine;
     #endregion
 
     #region Unity Methods
@@ -68,9 +69,10 @@ public class VideoPanelChannel : MonoBehaviour
         GameController.Instance.channelIndex =
             GameController.Instance.CurrentCategories.availableChannel.IndexOf(mChannel);
 
-        StopAllCoroutines();
+        if (playRoutine != null)
+            StopCoroutine(playRoutine);
         GameController.Instance.vlcPlayer.StopVideo();
-        StartCoroutine(PlayVideo());
+        playRoutine = StartCoroutine(PlayVideo());
     }
 
     IEnumerator PlayVideo()
@@ -152,15 +154,15 @@ public class VideoPanelChannel : MonoBehaviour
         {
             return "http://" + GameController.Instance.CurrentUserData.server_info.url + ":" +
                   GameController.Instance.CurrentUserData.server_info.port + "/" + api + "/" +
-                    GameController.Instance.CurrentUserData.user_info.username + "/" +
-                     GameController.Instance.CurrentUserData.user_info.password + "/" + streamID + "." + extension;
+                    Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.username) + "/" +
+                     Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.password) + "/" + streamID + "." + extension;
         }
         else
         {
             return "https://" + GameController.Instance.CurrentUserData.server_info.url + ":" +
                   GameController.Instance.CurrentUserData.server_info.port + "/" + api + "/" +
-                    GameController.Instance.CurrentUserData.user_info.username + "/" +
-                     GameController.Instance.CurrentUserData.user_info.password + "/" + streamID + "." + extension;
+                    Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.username) + "/" +
+                     Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.password) + "/" + streamID + "." + extension;
         }
     }
     #endregion
@@ -193,7 +195,7 @@ public class VideoPanelChannel : MonoBehaviour
             
             WWW www = new WWW(url);
             yield return www;
-            if (!String.IsNullOrEmpty(www.text))
+            if (String.IsNullOrEmpty(www.error) && !String.IsNullOrEmpty(www.text))
             {
                 Img.sprite = Sprite.Create(ScaleTexture(www.texture, 120, 120), new Rect(0, 0, 120, 120), new Vector2(0, 0));
 

@@ -23,7 +23,7 @@ public class ManageUser : MonoBehaviour, IPointerClickHandler
     {
         WWWForm form = new WWWForm();
         string url = CreateURL() + "/" +
-            GameController.Instance.APIhandlerInstance.loginApi + "username=" + userdata.user_info.username + "&password=" + userdata.user_info.password;
+            GameController.Instance.APIhandlerInstance.loginApi + "username=" + System.Uri.EscapeDataString(userdata.user_info.username) + "&password=" + System.Uri.EscapeDataString(userdata.user_info.password);
         using (WWW www = new WWW(url))
         {
             yield return www;

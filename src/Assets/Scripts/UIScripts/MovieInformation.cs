@@ -107,7 +107,15 @@ public class MovieInformation : MonoBehaviour
         }
         else
         {
-            Duration.text = UIController.UnixTimeStampToDateTime(float.Parse(GameController.Instance.currentMovieInfo.info.video.duration)).ToString();
+            double durationSecs;
+            if (double.TryParse(GameController.Instance.currentMovieInfo.info.video.duration, out durationSecs))
+            {
+                Duration.text = TimeSpan.FromSeconds(durationSecs).ToString(@"hh\:mm\:ss");
+            }
+            else
+            {
+                Duration.text = GameController.Instance.currentMovieInfo.info.video.duration;
+            }
         }
 
 
@@ -153,7 +161,7 @@ public class MovieInformation : MonoBehaviour
             movieImage_OnVlcPanel.gameObject.SetActive(true);
             StartCoroutine(GetSprite(GameController.Instance.currentMovieInfo.info.cover_big, movieImage_OnVlcPanel));
         }
-        if (!string.IsNullOrEmpty(GameController.Instance.currentMovieInfo.info.movie_image))
+        else if (!string.IsNullOrEmpty(GameController.Instance.currentMovieInfo.info.movie_image))
         {
             movieImage.sprite = blankMovieImg;
             movieImage_OnVlcPanel.sprite = blankMovieImg;
@@ -293,11 +301,11 @@ public class MovieInformation : MonoBehaviour
     {
         if (GameController.Instance.CurrentUserData.server_info.server_protocol == "http")
         {
-            return "http://" + GameController.Instance.CurrentUserData.server_info.url + ":" + GameController.Instance.CurrentUserData.server_info.port + "/" + api + "/" + GameController.Instance.CurrentUserData.user_info.username + "/" + GameController.Instance.CurrentUserData.user_info.password + "/" + streamID + "." + extension;
+            return "http://" + GameController.Instance.CurrentUserData.server_info.url + ":" + GameController.Instance.CurrentUserData.server_info.port + "/" + api + "/" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.username) + "/" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.password) + "/" + streamID + "." + extension;
         }
         else
         {
-            return "https://" + GameController.Instance.CurrentUserData.server_info.url + ":" + GameController.Instance.CurrentUserData.server_info.port + "/" + api + "/" + GameController.Instance.CurrentUserData.user_info.username + "/" + GameController.Instance.CurrentUserData.user_info.password + "/" + streamID + "." + extension;
+            return "https://" + GameController.Instance.CurrentUserData.server_info.url + ":" + GameController.Instance.CurrentUserData.server_info.port + "/" + api + "/" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.username) + "/" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.password) + "/" + streamID + "." + extension;
         }
     }
 
@@ -315,7 +323,7 @@ public class MovieInformation : MonoBehaviour
             WWW www = new WWW(url);
             yield return www;
 
-            if (!string.IsNullOrEmpty(www.text))
+            if (string.IsNullOrEmpty(www.error) && !string.IsNullOrEmpty(www.text))
             {
                 blnImgDownloaded = true;
                 Texture2D tex = www.texture;
@@ -388,12 +396,18 @@ public class MovieInformation : MonoBehaviour
         string[] ratingfirstcheck = ratingIndividualCheck[0].Split('.');
         int tickCheck = 0;
         int.TryParse(ratingfirstcheck[0], out tickCheck);
+        bool blnHalfStar = tickCheck % 2 == 1;
         tickCheck /= 2;
 
         for (int i = 0; i < tickCheck; i++)
         {
             MovieRating[i].sprite = fullstar;
             MovieRating[i].gameObject.SetActive(true);
+        }
+        if (blnHalfStar)
+        {
+            MovieRating[tickCheck].sprite = halfStar;
+            MovieRating[tickCheck].gameObject.SetActive(true);
         }
         if (ratingfirstcheck.Length > 1)
         {

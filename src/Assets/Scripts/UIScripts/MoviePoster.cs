@@ -74,9 +74,13 @@ public class MoviePoster : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
             {
                 WWW www = new WWW(url);
                 yield return www;
-                movieImage.sprite = (Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0)));
-                movieImage.gameObject.SetActive(true);
-                StartCoroutine(SaveImageInResources(www.texture, url));
+                if (string.IsNullOrEmpty(www.error))
+                {
+                    movieImage.sprite = (Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0)));
+                    movieImage.gameObject.SetActive(true);
+                    StartCoroutine(SaveImageInResources(www.texture, url));
+                }
+                www.Dispose();
                 yield return new WaitForSeconds(0);
             }
             else
@@ -127,7 +131,7 @@ public class MoviePoster : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
 
     string ResolvePath(string fileName)
     {
-        Debug.Log(fileName + "  " + channel.name);
+        Debug.Log(fileName + "  " + channel?.name);
         fileName = fileName.Replace("/", string.Empty);
         fileName = fileName.Replace(".", string.Empty);
         fileName = fileName.Replace(":", string.Empty);
@@ -187,11 +191,11 @@ public class MoviePoster : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
     {
         if (GameController.Instance.CurrentUserData.server_info.server_protocol == "http")
         {
-            return "http://" + GameController.Instance.CurrentUserData.server_info.url + ":" + GameController.Instance.CurrentUserData.server_info.port + "/" + api + "/" + GameController.Instance.CurrentUserData.user_info.username + "/" + GameController.Instance.CurrentUserData.user_info.password + "/" + streamID + "." + extension;
+            return "http://" + GameController.Instance.CurrentUserData.server_info.url + ":" + GameController.Instance.CurrentUserData.server_info.port + "/" + api + "/" + System.Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.username) + "/" + System.Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.password) + "/" + streamID + "." + extension;
         }
         else
         {
-            return "https://" + GameController.Instance.CurrentUserData.server_info.url + ":" + GameController.Instance.CurrentUserData.server_info.port + "/" + api + "/" + GameController.Instance.CurrentUserData.user_info.username + "/" + GameController.Instance.CurrentUserData.user_info.password + "/" + streamID + "." + extension;
+            return "https://" + GameController.Instance.CurrentUserData.server_info.url + ":" + GameController.Instance.CurrentUserData.server_info.port + "/" + api + "/" + System.Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.username) + "/" + System.Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.password) + "/" + streamID + "." + extension;
         }
     }
     #endregion

@@ -321,6 +321,7 @@ public class ScreenHandler : MonoBehaviour {
         MovieListPanel.SetActive(true);
         MovieInfoPanel.SetActive(false);
         SeriesInfoPanel.SetActive(false);
+        Loader.Instance.Loaderdeactivation(2f);
     }
 
     /// <summary>
@@ -663,10 +664,10 @@ public class ScreenHandler : MonoBehaviour {
                 }
                 else
                 {
-                    var obj = Instantiate(ChannelTemplate, ChannelList_Parent);
-                    obj.transform.localScale = Vector3.one;
                     if (GameController.Instance.CurrentUserChannels.categories_Movie[x].availableChannel.Count > 0)
                     {
+                        var obj = Instantiate(ChannelTemplate, ChannelList_Parent);
+                        obj.transform.localScale = Vector3.one;
                         obj.GetComponent<Categorys>().Init(GameController.Instance.CurrentUserChannels.categories_Movie[x].category_name, GameController.Instance.CurrentUserChannels.categories_Movie[x].availableChannel.Count.ToString(), GameController.Instance.CurrentUserChannels.categories_Movie[x], "Movie");                        
                     }
                     x += 1;
@@ -1115,7 +1116,7 @@ public class ScreenHandler : MonoBehaviour {
         }
         else
         {
-            ExpiryDate.text = UIController.UnixTimeStampToDateTime(float.Parse(GameController.Instance.CurrentUserData.user_info.exp_date)).ToString("MMMM dd,yyyy");
+            ExpiryDate.text = UIController.UnixTimeStampToDateTime(double.Parse(GameController.Instance.CurrentUserData.user_info.exp_date)).ToString("MMMM dd,yyyy");
         }
         if (int.Parse(GameController.Instance.CurrentUserData.user_info.is_trial) == 0)
         {
@@ -1126,7 +1127,7 @@ public class ScreenHandler : MonoBehaviour {
             IsTrial.text = "YES";
         }
         ActiveConnection.text = GameController.Instance.CurrentUserData.user_info.active_cons;
-        CreatedAt.text = UIController.UnixTimeStampToDateTime(float.Parse(GameController.Instance.CurrentUserData.user_info.created_at)).ToString("MMMM dd,yyyy");
+        CreatedAt.text = UIController.UnixTimeStampToDateTime(double.Parse(GameController.Instance.CurrentUserData.user_info.created_at)).ToString("MMMM dd,yyyy");
         MaxConnection.text = GameController.Instance.CurrentUserData.user_info.max_connections;
         Loader.Instance.Loaderdeactivation();
     }
@@ -1186,11 +1187,11 @@ public class ScreenHandler : MonoBehaviour {
             var catergory = GameObject.Find("CategoryList");
             if (catergory)
             {
-                SortTopAdded.SetActive(true);
+                SortTopAdded.SetActive(false);
             }
             else
             {
-                SortTopAdded.SetActive(false);
+                SortTopAdded.SetActive(true);
             }
             SortingPanel.SetActive(true);
         }

@@ -222,7 +222,7 @@ public class APIhandler : MonoBehaviour
     {
         WWWForm form = new WWWForm();
         BaseURL = link;
-        var url = link+"/" +loginApi + "username="+ userName+ "&password="+ userPassword;
+        var url = link+"/" +loginApi + "username="+ Uri.EscapeDataString(userName)+ "&password="+ Uri.EscapeDataString(userPassword);
         using (var www = new WWW(url))
         {
             yield return www;
@@ -304,6 +304,8 @@ public class APIhandler : MonoBehaviour
     {
             WWWForm form = new WWWForm();
             BaseURL = baseUrl;
+            userName = Uri.EscapeDataString(userName);
+            userPassword = Uri.EscapeDataString(userPassword);
             var url_live_categories = BaseURL+"/" + channelApi + "username=" + userName + "&password=" + userPassword + live_categories;
             var url_movie_categories = BaseURL + "/" + channelApi + "username=" + userName + "&password=" + userPassword + movie_categories;
             var url_series_categories = BaseURL + "/" + channelApi + "username=" + userName + "&password=" + userPassword + series_categories;
@@ -390,6 +392,7 @@ public class APIhandler : MonoBehaviour
                 {
                     ErrorManager.Instance.showError(www.error);
                     Debug.Log(www.error);
+                    Loader.Instance.Loaderdeactivation();
                 }
             }
     }
@@ -566,7 +569,7 @@ public class APIhandler : MonoBehaviour
     {
         WWWForm form = new WWWForm();
         string link= CreateURL();
-        var url = link + "/" + loginApi + "username=" + GameController.Instance.CurrentUserData.user_info.username + "&password=" + GameController.Instance.CurrentUserData.user_info.password +"&action=get_vod_info&vod_id="+ streamId  ;
+        var url = link + "/" + loginApi + "username=" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.username) + "&password=" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.password) +"&action=get_vod_info&vod_id="+ streamId  ;
         using (var www = new WWW(url))
         {
             yield return www;
@@ -599,7 +602,7 @@ public class APIhandler : MonoBehaviour
     {
         WWWForm form = new WWWForm();
         string link = CreateURL();
-        var url = link + "/" + loginApi + "username=" + GameController.Instance.CurrentUserData.user_info.username + "&password=" + GameController.Instance.CurrentUserData.user_info.password + Series_EpisodeAPI + seriesID;
+        var url = link + "/" + loginApi + "username=" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.username) + "&password=" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.password) + Series_EpisodeAPI + seriesID;
         using (var www = new WWW(url))
         {
             yield return www;
@@ -695,11 +698,11 @@ public class APIhandler : MonoBehaviour
     {
         if (GameController.Instance.CurrentUserData.server_info.server_protocol == "http")
         {
-            return "http://" + GameController.Instance.CurrentUserData.server_info.url + ":" + GameController.Instance.CurrentUserData.server_info.port + "/" + api + "/" + GameController.Instance.CurrentUserData.user_info.username + "/" + GameController.Instance.CurrentUserData.user_info.password + "/" + streamID + "."+extension;
+            return "http://" + GameController.Instance.CurrentUserData.server_info.url + ":" + GameController.Instance.CurrentUserData.server_info.port + "/" + api + "/" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.username) + "/" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.password) + "/" + streamID + "."+extension;
         }
         else
         {
-            return "https://" + GameController.Instance.CurrentUserData.server_info.url + ":" + GameController.Instance.CurrentUserData.server_info.port +"/" + api + "/" + GameController.Instance.CurrentUserData.user_info.username + "/" + GameController.Instance.CurrentUserData.user_info.password + "/" + streamID + "."+ extension;
+            return "https://" + GameController.Instance.CurrentUserData.server_info.url + ":" + GameController.Instance.CurrentUserData.server_info.port +"/" + api + "/" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.username) + "/" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.password) + "/" + streamID + "."+ extension;
 
             }
     }

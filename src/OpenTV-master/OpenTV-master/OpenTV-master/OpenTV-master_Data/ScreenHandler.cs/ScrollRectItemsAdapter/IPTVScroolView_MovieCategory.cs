@@ -17,6 +17,8 @@ namespace frame8.ScrollRectItemsAdapter
 	{
 		public UnityEvent OnItemsUpdated;
         public string typeOfChannel;
+        //Poster texture each image shows, destroyed when it shows another
+        Dictionary<Image, Texture2D> posterTextures = new Dictionary<Image, Texture2D>();
 
         public void Init(AvailableChannel[] avaiableChannel)
         {           
@@ -52,6 +54,8 @@ namespace frame8.ScrollRectItemsAdapter
         protected override void UpdateViewsHolder(MovieItemViewsHolder newOrRecycled)
         {
             ExampleItemModel model = _Params.Data[newOrRecycled.ItemIndex];
+            if (newOrRecycled.posterLoad != null)
+                StopCoroutine(newOrRecycled.posterLoad);
             if (typeOfChannel == "Movie")
             {
                 newOrRecycled.moviecPOS.Init(_Params.avaiableChannel[newOrRecycled.ItemIndex]);
@@ -61,7 +65,7 @@ namespace frame8.ScrollRectItemsAdapter
                     newOrRecycled.movieImg.gameObject.SetActive(false);
                 }
                 else
-                    StartCoroutine(GetSprite_MoviePoster(_Params.avaiableChannel[newOrRecycled.ItemIndex].stream_icon, newOrRecycled.movieImg));
+                    newOrRecycled.posterLoad = StartCoroutine(GetSprite_MoviePoster(_Params.avaiableChannel[newOrRecycled.ItemIndex].stream_icon, newOrRecycled.movieImg));
             }
             else if(typeOfChannel == "Series")
             {
@@ -72,12 +76,12 @@ namespace frame8.ScrollRectItemsAdapter
                     newOrRecycled.movieImg.gameObject.SetActive(false);
                 }
                 else
-                    StartCoroutine(GetSprite_MoviePoster(_Params.avaiableChannel_Stream[newOrRecycled.ItemIndex].cover, newOrRecycled.movieImg));
+                    newOrRecycled.posterLoad = StartCoroutine(GetSprite_MoviePoster(_Params.avaiableChannel_Stream[newOrRecycled.ItemIndex].cover, newOrRecycled.movieImg));
             }
             else
             {
                 newOrRecycled.moviecPOS.Init(_Params.availableEpisode[newOrRecycled.ItemIndex]);
-                StartCoroutine(GetSprite_MoviePoster(GameController.Instance.currentAvailableChannel_Stream.cover, newOrRecycled.movieImg));
+                newOrRecycled.posterLoad = StartCoroutine(GetSprite_MoviePoster(GameController.Instance.currentAvailableChannel_Stream.cover, newOrRecycled.movieImg));
             }
         }
 
@@ -167,14 +171,17 @@ namespace frame8.ScrollRectItemsAdapter
             {          
                 WWW www = new WWW(url);
                 yield return www;
-                if (!string.IsNullOrEmpty(www.text) )
+                if (string.IsNullOrEmpty(www.error) && !string.IsNullOrEmpty(www.text) )
                 {
-                    movieimg.sprite = Sprite.Create(ScaleTexture(www.texture, 120, 120), new Rect(0, 0, 120, 120), new Vector2(0, 0));
+                    Texture2D poster = ScaleTexture(www.texture, 120, 120);
+                    SetPosterTexture(movieimg, poster);
+                    movieimg.sprite = Sprite.Create(poster, new Rect(0, 0, 120, 120), new Vector2(0, 0));
                     movieimg.gameObject.SetActive(true);
 
-                    StartCoroutine(SaveImageInResources(ScaleTexture(www.texture, 120, 120) ,url));
+                    StartCoroutine(SaveImageInResources(poster ,url));
                     yield return new WaitForSeconds(0);
                 }
+                www.Dispose();
             }
             else
             {
@@ -188,11 +195,24 @@ namespace frame8.ScrollRectItemsAdapter
                 Texture2D texture = new Texture2D(50, 50);
                 texture.LoadImage(resources);
                 texture.Apply();
+                SetPosterTexture(movieimg, texture);
 
                 movieimg.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));               
                 movieimg.gameObject.SetActive(true);
                 yield return new WaitForSeconds(0);
             }
+        }
+        void SetPosterTexture(Image movieimg, Texture2D texture)
+        {
+            Texture2D shown;
+            if (posterTextures.TryGetValue(movieimg, out shown))
+                Destroy(shown);
+            posterTextures[movieimg] = texture;
+        }
+        void OnDestroy()
+        {
+            foreach (Texture2D texture in posterTextures.Values)
+                Destroy(texture);
         }
         private bool GetImagesFromResources(string fileName)
         {          

@@ -6,6 +6,7 @@ public class MovieItemViewsHolder : BaseItemViewsHolder
 {      
 	public Image movieImg;
     public MoviePoster moviecPOS;
+    public UnityEngine.Coroutine posterLoad;
 	public override void CollectViews()
 	{
 		base.CollectViews();
