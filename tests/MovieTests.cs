@@ -55,6 +55,7 @@ public class MovieTests : AppTest
         Until(() => !Screen.Contains("LoaderObj") && Texts("Name").Contains("Same Day Again"), "the movie list without the loader");
         OpenMovie("Same Day Again");
         Assert.Equal("01:35:00", TextOf("Duration"));
+        Assert.DoesNotContain("Star1", Screen);
         Until(() => Host.Find("MovieInfo/Cover")?.GetComponent<UnityEngine.UI.Image>().sprite.name.EndsWith("200x300") == true, "the cover");
     }
 

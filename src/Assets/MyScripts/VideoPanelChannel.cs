@@ -202,6 +202,7 @@ public class VideoPanelChannel : MonoBehaviour
                 //  save image for next time
                 StartCoroutine(SaveImageInResources(ScaleTexture(www.texture, 120, 120), url));
             }
+            www.Dispose();
         }
         else
         {

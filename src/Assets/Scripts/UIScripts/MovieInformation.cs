@@ -151,6 +151,10 @@ public class MovieInformation : MonoBehaviour
         {
             RatingUI(GameController.Instance.currentMovieInfo.info.rating);
         }
+        else
+        {
+            RatingUI("0");
+        }
 
         if (!string.IsNullOrEmpty(GameController.Instance.currentMovieInfo.info.cover_big))
         {
@@ -331,6 +335,7 @@ public class MovieInformation : MonoBehaviour
                 yield return new WaitForSeconds(0);
                 StartCoroutine(SaveImageInResources(www.texture, url));
             }
+            www.Dispose();
         }
         else
         {
