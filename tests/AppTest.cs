@@ -92,6 +92,15 @@ public abstract class AppTest : IClassFixture<ServerFixture>, IDisposable
         foreach (var command in commands) Assert.Equal("", Host.Execute(command));
     }
 
+    /// <summary>Opens a live category from the dashboard.</summary>
+    protected void OpenCategory(string category)
+    {
+        Do("click Live TV");
+        Step(0.5f);
+        Do("click " + category);
+        Step(0.5f);
+    }
+
     /// <summary>Sorts the list on screen through the menu's sort panel.</summary>
     protected void Sort(string order)
     {

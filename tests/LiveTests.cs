@@ -10,14 +10,6 @@ public class LiveTests : AppTest
     string Cache => Path.Combine(DataPath, "USERCHANNELDATA.bin");
     string ChannelIcon => Path.Combine(DataPath, "http127001" + Fixture.Server.Port + "imageschannelpng.png");
 
-    void OpenCategory(string category)
-    {
-        Do("click Live TV");
-        Step(0.5f);
-        Do("click " + category);
-        Step(0.5f);
-    }
-
     [Fact]
     public void TheCatalogueIsCachedWithAToastAndTheNextLoginReadsTheCache()
     {

@@ -47,10 +47,7 @@ public class LoginTests : AppTest
     {
         LogInLoaded("family", "fun&games+tv #1", remember: true);
         Assert.Equal("December 31,2034", TextOf("ExpDate"));
-        Do("click Live TV");
-        Step(0.5f);
-        Do("click News");
-        Step(0.5f);
+        OpenCategory("News");
         Do("click City News");
         Step(0.1f);
         Assert.EndsWith("/live/family/fun%26games%2Btv%20%231/102.ts", Player("ChannelList/Player").nowPlaying);

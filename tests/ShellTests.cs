@@ -50,10 +50,7 @@ public class ShellTests : AppTest
         bool quit = false;
         Action onQuit = () => quit = true;
         LogInLoaded();
-        Do("click Live TV");
-        Step(0.5f);
-        Do("click News");
-        Step(0.5f);
+        OpenCategory("News");
         Do("click City News");
         Step(0.1f);
         var player = Player("ChannelList/Player");
