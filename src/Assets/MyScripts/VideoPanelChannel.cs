@@ -207,13 +207,13 @@ public class VideoPanelChannel : MonoBehaviour
         else
         {
             // if resource exist set image from resource
-            string refactor = url.Replace("/", string.Empty);
-            refactor = refactor.Replace(".", string.Empty);
-            refactor = refactor.Replace(":", string.Empty);
-            refactor = refactor.Replace("=", string.Empty);
-            refactor = refactor.Replace("?", string.Empty);
-            refactor = refactor + ".png";
-            var fileData = File.ReadAllBytes(Application.persistentDataPath + "/" + refactor);
+            string filePath = url.Replace("/", string.Empty);
+            filePath = filePath.Replace(".", string.Empty);
+            filePath = filePath.Replace(":", string.Empty);
+            filePath = filePath.Replace("=", string.Empty);
+            filePath = filePath.Replace("?", string.Empty);
+            filePath = filePath + ".png";
+            var fileData = File.ReadAllBytes(Application.persistentDataPath + "/" + filePath);
             Texture2D tex = new Texture2D(50, 50);
             tex.LoadImage(fileData); //..this will auto-resize the texture dimentions.
             tex.Apply();
@@ -256,13 +256,13 @@ public class VideoPanelChannel : MonoBehaviour
     /*---------->>  resolve path and return full path of file <<----------*/
     string ResolvePath(string fileName)
     {
-        string refactor = fileName.Replace("/", string.Empty);
-        refactor = refactor.Replace(".", string.Empty);
-        refactor = refactor.Replace(":", string.Empty);
-        refactor = refactor.Replace("=", string.Empty);
-        refactor = refactor.Replace("?", string.Empty);
+        string filePath = fileName.Replace("/", string.Empty);
+        filePath = filePath.Replace(".", string.Empty);
+        filePath = filePath.Replace(":", string.Empty);
+        filePath = filePath.Replace("=", string.Empty);
+        filePath = filePath.Replace("?", string.Empty);
         
-        return Application.persistentDataPath + "/" + refactor + ".png";
+        return Application.persistentDataPath + "/" + filePath + ".png";
     }
 #endregion
     #region vlc

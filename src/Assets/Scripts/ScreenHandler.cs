@@ -51,7 +51,7 @@ public class ScreenHandler : MonoBehaviour {
     private List<AvailableChannel> AvailableChannelLive = new List<AvailableChannel>();
     private List<AvailableChannel> AvailableChannelMovie = new List<AvailableChannel>();
     private List<AvailableChannel_Stream> AvailableChannelSeries = new List<AvailableChannel_Stream>();
-    private List<Episode> AavailableChannelEpisode = new List<Episode>();
+    private List<Episode> AvailableChannelEpisode = new List<Episode>();
     [Header("ManageUserList")]
     public GameObject ManageUserListTemplate;
     public Transform ManageUserList_Parent;
@@ -854,8 +854,8 @@ public class ScreenHandler : MonoBehaviour {
         {
             if (GetComponent<UIController>().SearchTextMovie() != string.Empty)
             {
-                iptv.Init(AavailableChannelEpisode.ToArray());
-                iptv.OnItemCountChangeRequested(AavailableChannelEpisode.Count);
+                iptv.Init(AvailableChannelEpisode.ToArray());
+                iptv.OnItemCountChangeRequested(AvailableChannelEpisode.Count);
             }
             else
             {
@@ -1075,8 +1075,8 @@ public class ScreenHandler : MonoBehaviour {
             if (GetComponent<UIController>().SearchTextMovie() != String.Empty)
             {
                 var opp = GameController.Instance.CurrentUserChannels.categories_Seasons[i].availableEpisode.Where(x => x.title.ToLower().Contains((GetComponent<UIController>().SearchTextMovie()).ToLower()));
-                AavailableChannelEpisode = opp.ToList();
-                if (AavailableChannelEpisode.Count > 0)
+                AvailableChannelEpisode = opp.ToList();
+                if (AvailableChannelEpisode.Count > 0)
                 {
                     blnNotFound = true;
                     var obj = Instantiate(MovieListTemplate_category, MovieList_Parent_category);

@@ -58,10 +58,10 @@ namespace frame8.ScrollRectItemsAdapter
                 StopCoroutine(newOrRecycled.posterLoad);
             if (typeOfChannel == "Movie")
             {
-                newOrRecycled.moviecPOS.Init(_Params.avaiableChannel[newOrRecycled.ItemIndex]);
+                newOrRecycled.moviePoster.Init(_Params.avaiableChannel[newOrRecycled.ItemIndex]);
                 if (string.IsNullOrEmpty(_Params.avaiableChannel[newOrRecycled.ItemIndex].stream_icon))
                 {
-                    newOrRecycled.moviecPOS.SetMoviePoster(null);
+                    newOrRecycled.moviePoster.SetMoviePoster(null);
                     newOrRecycled.movieImg.gameObject.SetActive(false);
                 }
                 else
@@ -69,10 +69,10 @@ namespace frame8.ScrollRectItemsAdapter
             }
             else if(typeOfChannel == "Series")
             {
-                newOrRecycled.moviecPOS.Init(_Params.avaiableChannel_Stream[newOrRecycled.ItemIndex]);
+                newOrRecycled.moviePoster.Init(_Params.avaiableChannel_Stream[newOrRecycled.ItemIndex]);
                 if (string.IsNullOrEmpty(_Params.avaiableChannel_Stream[newOrRecycled.ItemIndex].cover))
                 {
-                    newOrRecycled.moviecPOS.SetMoviePoster(null);
+                    newOrRecycled.moviePoster.SetMoviePoster(null);
                     newOrRecycled.movieImg.gameObject.SetActive(false);
                 }
                 else
@@ -80,7 +80,7 @@ namespace frame8.ScrollRectItemsAdapter
             }
             else
             {
-                newOrRecycled.moviecPOS.Init(_Params.availableEpisode[newOrRecycled.ItemIndex]);
+                newOrRecycled.moviePoster.Init(_Params.availableEpisode[newOrRecycled.ItemIndex]);
                 newOrRecycled.posterLoad = StartCoroutine(GetSprite_MoviePoster(GameController.Instance.currentAvailableChannel_Stream.cover, newOrRecycled.movieImg));
             }
         }

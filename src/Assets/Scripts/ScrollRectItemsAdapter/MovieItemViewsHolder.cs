@@ -5,14 +5,14 @@ using UnityEngine.UI;
 public class MovieItemViewsHolder : BaseItemViewsHolder
 {      
 	public Image movieImg;
-    public MoviePoster moviecPOS;
+    public MoviePoster moviePoster;
     public UnityEngine.Coroutine posterLoad;
 	public override void CollectViews()
 	{
 		base.CollectViews();
 
 		root.GetComponentAtPath("MovieImg", out movieImg);
-        moviecPOS = root.GetComponent<MoviePoster>();
+        moviePoster = root.GetComponent<MoviePoster>();
     }
 	
 }

@@ -10,7 +10,7 @@ public class MoviePoster : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
     #region SerializedVariables
     AvailableChannel channel;
     AvailableChannel_Stream Streamchannel;
-    Episode episodes;
+    Episode episode;
     [SerializeField] Text movieName;
     [SerializeField] Image movieImage;
     #endregion
@@ -39,8 +39,8 @@ public class MoviePoster : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
     }
     public void Init(Episode channel)
     {
-        this.episodes = channel;
-        movieName.text = this.episodes.title;
+        this.episode = channel;
+        movieName.text = this.episode.title;
     }
 
     void OnEnable()
@@ -173,11 +173,11 @@ public class MoviePoster : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
             GameController.Instance.currentAvailableChannel_Stream = Streamchannel;
             GameController.Instance.CallSeriesInfo();
         }
-        else if (episodes != null)
+        else if (episode != null)
         {
-            GameController.Instance.EpisodeIndex = GameController.Instance.CurrentUserChannels.available_episodes.IndexOf(episodes);
-            GameController.Instance.currentEpisodes = episodes;
-            SeriesInformation.Instance.Seriesname_OnVlcPanel.text = episodes.title;
+            GameController.Instance.EpisodeIndex = GameController.Instance.CurrentUserChannels.available_episodes.IndexOf(episode);
+            GameController.Instance.currentEpisodes = episode;
+            SeriesInformation.Instance.Seriesname_OnVlcPanel.text = episode.title;
             GameController.Instance.vlcPlayerObj_Mov.SetActive(true);
             GameController.Instance.vlcPlayer_Mov.VideoPaths[0] = CreateLiveVideoURL(GameController.Instance.currentEpisodes.id.ToString(), "series", GameController.Instance.currentEpisodes.container_extension);
             Invoke("StartPlayback", 1f);
