@@ -131,8 +131,6 @@ namespace UnityEngine
 
     public class Font : Object { }
 
-    public class WWWForm { }
-
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false });

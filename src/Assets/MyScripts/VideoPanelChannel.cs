@@ -173,12 +173,12 @@ public class VideoPanelChannel : MonoBehaviour
     {
         Texture2D result = new Texture2D(targetWidth, targetHeight, source.format, true);
         Color[] rpixels = result.GetPixels(0);
-        float incX = (1.0f / (float)targetWidth);
-        float incY = (1.0f / (float)targetHeight);
+        float incX = (1.0f / targetWidth);
+        float incY = (1.0f / targetHeight);
         for (int px = 0; px < rpixels.Length; px++)
         {
-            rpixels[px] = source.GetPixelBilinear(incX * ((float)px % targetWidth),
-                incY * ((float)Mathf.Floor((float)(px / targetWidth))));
+            rpixels[px] = source.GetPixelBilinear(incX * (px % targetWidth),
+                incY * Mathf.Floor(px / targetWidth));
         }
         result.SetPixels(rpixels, 0);
         result.Apply();

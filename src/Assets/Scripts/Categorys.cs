@@ -12,7 +12,7 @@ public class Categorys : MonoBehaviour
     {
         this.mCategories = mCategories;
         categoryNameTxt.text = categoryName;
-        categoryChannelNumberTxt.text = categoryChannelNumber.ToString();
+        categoryChannelNumberTxt.text = categoryChannelNumber;
         if (Type == "Live")
         {
             GetComponent<Button>().onClick.AddListener(SetCategoryChannel);

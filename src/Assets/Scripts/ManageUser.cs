@@ -21,7 +21,6 @@ public class ManageUser : MonoBehaviour, IPointerClickHandler
 
     IEnumerator Login()
     {
-        WWWForm form = new WWWForm();
         string url = CreateURL() + "/" +
             GameController.Instance.APIhandlerInstance.loginApi + "username=" + System.Uri.EscapeDataString(userdata.user_info.username) + "&password=" + System.Uri.EscapeDataString(userdata.user_info.password);
         using (WWW www = new WWW(url))

@@ -756,8 +756,7 @@ public class ScreenHandler : MonoBehaviour {
         {
             if (GetComponent<UIController>().SearchText() != String.Empty)
             {
-                var opp = catergory.availableChannel.Where(x => x.name.ToLower().Contains((GetComponent<UIController>().SearchText()).ToLower()));
-                AvailableChannelLive = opp.ToList();
+                AvailableChannelLive = catergory.availableChannel.Where(x => x.name.ToLower().Contains((GetComponent<UIController>().SearchText()).ToLower())).ToList();
                 if (AvailableChannelLive.Count == 0)
                 {
                     channelList_Text.SetActive(true);
@@ -911,12 +910,11 @@ public class ScreenHandler : MonoBehaviour {
         {
             if (GetComponent<UIController>().SearchTextMovie() != String.Empty)
             {
-                var opp = GameController.Instance.CurrentUserChannels.categories_Movie[i].availableChannel.Where(x => x.name.ToLower().Contains((GetComponent<UIController>().SearchTextMovie()).ToLower()));
-                AvailableChannelMovie = opp.ToList();
+                AvailableChannelMovie = GameController.Instance.CurrentUserChannels.categories_Movie[i].availableChannel.Where(x => x.name.ToLower().Contains((GetComponent<UIController>().SearchTextMovie()).ToLower())).ToList();
                 if (AvailableChannelMovie.Count > 0)
                 {
                     blnNotFound = true;
-                    var obj = (Instantiate(MovieListTemplate_category, MovieList_Parent_category));
+                    var obj = Instantiate(MovieListTemplate_category, MovieList_Parent_category);
                     obj.GetComponent<movieCategory>().Init_Movie(GameController.Instance.CurrentUserChannels.categories_Movie[i]);
                 }
             }
@@ -925,7 +923,7 @@ public class ScreenHandler : MonoBehaviour {
                 if (GameController.Instance.CurrentUserChannels.categories_Movie[i].availableChannel.Count > 0)
                 {
                     blnNotFound = true;
-                    var obj = (Instantiate(MovieListTemplate_category, MovieList_Parent_category));
+                    var obj = Instantiate(MovieListTemplate_category, MovieList_Parent_category);
                     obj.GetComponent<movieCategory>().Init_Movie(GameController.Instance.CurrentUserChannels.categories_Movie[i]);
                 }
             }
@@ -987,8 +985,7 @@ public class ScreenHandler : MonoBehaviour {
         {
             if (GetComponent<UIController>().SearchTextMovie() != String.Empty)
             {
-                var opp = GameController.Instance.CurrentUserChannels.categories_SeriesStream[i].availableChannel_Stream.Where(x => x.name.ToLower().Contains((GetComponent<UIController>().SearchTextMovie()).ToLower()));
-                AvailableChannelSeries = opp.ToList();
+                AvailableChannelSeries = GameController.Instance.CurrentUserChannels.categories_SeriesStream[i].availableChannel_Stream.Where(x => x.name.ToLower().Contains((GetComponent<UIController>().SearchTextMovie()).ToLower())).ToList();
                 if (AvailableChannelSeries.Count > 0)
                 {
                     blnNotFound = true;
@@ -1074,8 +1071,7 @@ public class ScreenHandler : MonoBehaviour {
         {
             if (GetComponent<UIController>().SearchTextMovie() != String.Empty)
             {
-                var opp = GameController.Instance.CurrentUserChannels.categories_Seasons[i].availableEpisode.Where(x => x.title.ToLower().Contains((GetComponent<UIController>().SearchTextMovie()).ToLower()));
-                AvailableChannelEpisode = opp.ToList();
+                AvailableChannelEpisode = GameController.Instance.CurrentUserChannels.categories_Seasons[i].availableEpisode.Where(x => x.title.ToLower().Contains((GetComponent<UIController>().SearchTextMovie()).ToLower())).ToList();
                 if (AvailableChannelEpisode.Count > 0)
                 {
                     blnNotFound = true;
@@ -1112,7 +1108,7 @@ public class ScreenHandler : MonoBehaviour {
 
         if (GameController.Instance.CurrentUserData.user_info.exp_date == string.Empty)
         {
-            ExpiryDate.text = ("Unlimited").ToString();
+            ExpiryDate.text = "Unlimited";
         }
         else
         {

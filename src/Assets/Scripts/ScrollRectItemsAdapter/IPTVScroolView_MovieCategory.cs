@@ -159,7 +159,7 @@ namespace frame8.ScrollRectItemsAdapter
             float incY = (1.0f / targetHeight);
             for (int px = 0; px < rpixels.Length; px++)
             {
-                rpixels[px] = source.GetPixelBilinear(incX * ((float)px % targetWidth), incY * ((float)Mathf.Floor(px / targetWidth)));
+                rpixels[px] = source.GetPixelBilinear(incX * (px % targetWidth), incY * Mathf.Floor(px / targetWidth));
             }
             result.SetPixels(rpixels, 0);
             result.Apply();

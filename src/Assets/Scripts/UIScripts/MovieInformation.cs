@@ -331,7 +331,7 @@ public class MovieInformation : MonoBehaviour
             {
                 blnImgDownloaded = true;
                 Texture2D tex = www.texture;
-                img.sprite = (Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0, 0)));
+                img.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0, 0));
                 yield return new WaitForSeconds(0);
                 StartCoroutine(SaveImageInResources(www.texture, url));
             }
@@ -348,7 +348,7 @@ public class MovieInformation : MonoBehaviour
             texture.LoadImage(data);
             texture.Apply();
 
-            img.sprite = (Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0)));
+            img.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
             yield return new WaitForSeconds(0);
         }
     }

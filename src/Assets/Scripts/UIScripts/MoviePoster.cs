@@ -68,7 +68,6 @@ public class MoviePoster : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
     IEnumerator GetSprite_MoviePoster(string url)
     {
         yield return new WaitForSeconds(0.5f);
-        List<Sprite> moviePoster = new List<Sprite>();
         {
             if (GetImagesFromResources(url) == false)
             {
@@ -76,7 +75,7 @@ public class MoviePoster : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
                 yield return www;
                 if (string.IsNullOrEmpty(www.error))
                 {
-                    movieImage.sprite = (Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0)));
+                    movieImage.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0));
                     movieImage.gameObject.SetActive(true);
                     StartCoroutine(SaveImageInResources(www.texture, url));
                 }
@@ -93,7 +92,7 @@ public class MoviePoster : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
                 Texture2D texture = new Texture2D(50, 50);
                 texture.LoadImage(data);
                 texture.Apply();
-                movieImage.sprite = (Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0)));
+                movieImage.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
                 movieImage.gameObject.SetActive(true);
                 yield return new WaitForSeconds(0);
             }
@@ -179,7 +178,7 @@ public class MoviePoster : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
             GameController.Instance.currentEpisodes = episode;
             SeriesInformation.Instance.Seriesname_OnVlcPanel.text = episode.title;
             GameController.Instance.vlcPlayerObj_Mov.SetActive(true);
-            GameController.Instance.vlcPlayer_Mov.VideoPaths[0] = CreateLiveVideoURL(GameController.Instance.currentEpisodes.id.ToString(), "series", GameController.Instance.currentEpisodes.container_extension);
+            GameController.Instance.vlcPlayer_Mov.VideoPaths[0] = CreateLiveVideoURL(GameController.Instance.currentEpisodes.id, "series", GameController.Instance.currentEpisodes.container_extension);
             Invoke("StartPlayback", 1f);
         }
     }

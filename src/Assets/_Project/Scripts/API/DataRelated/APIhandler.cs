@@ -220,7 +220,6 @@ public class APIhandler : MonoBehaviour
     }
     IEnumerator Login(string userName,string userPassword, string link, string nickName)
     {
-        WWWForm form = new WWWForm();
         BaseURL = link;
         var url = link+"/" +loginApi + "username="+ Uri.EscapeDataString(userName)+ "&password="+ Uri.EscapeDataString(userPassword);
         using (var www = new WWW(url))
@@ -302,7 +301,6 @@ public class APIhandler : MonoBehaviour
 
     IEnumerator ChannelAPI(string userName, string userPassword, string baseUrl)
     {
-            WWWForm form = new WWWForm();
             BaseURL = baseUrl;
             userName = Uri.EscapeDataString(userName);
             userPassword = Uri.EscapeDataString(userPassword);
@@ -567,7 +565,6 @@ public class APIhandler : MonoBehaviour
 
     public IEnumerator Movie_Info(string streamId)
     {
-        WWWForm form = new WWWForm();
         string link= CreateURL();
         var url = link + "/" + loginApi + "username=" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.username) + "&password=" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.password) +"&action=get_vod_info&vod_id="+ streamId  ;
         using (var www = new WWW(url))
@@ -600,7 +597,6 @@ public class APIhandler : MonoBehaviour
     }
     public IEnumerator GetSeries_Channel(string seriesID, bool isEpisode)
     {
-        WWWForm form = new WWWForm();
         string link = CreateURL();
         var url = link + "/" + loginApi + "username=" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.username) + "&password=" + Uri.EscapeDataString(GameController.Instance.CurrentUserData.user_info.password) + Series_EpisodeAPI + seriesID;
         using (var www = new WWW(url))
