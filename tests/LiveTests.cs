@@ -86,6 +86,10 @@ public class LiveTests : AppTest
         Do("click ChannelList/SearchButton");
         Step(0.5f);
         Assert.Equal(3, Texts("Name").Count);
+
+        Do("click ChannelList/SearchButton", "type SearchField city", "click ChannelList/BackButton", "click Sports");
+        Step(0.5f);
+        Assert.Equal(2, Texts("Name").Count);
     }
 
     [Fact]

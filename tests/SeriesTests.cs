@@ -27,7 +27,11 @@ public class SeriesTests : AppTest
     public void SeriesShowInRowsByCategorySortAndSearch()
     {
         LogInLoaded();
-        Do("click Series");
+        Do("click Movies");
+        Step(2);
+        Do("click MovieList/SearchButton", "type MovieList/SearchBox/SearchField day", "click Hard Day");
+        Until(() => Screen.Contains("MovieInfo\n"), "Hard Day's info");
+        Do("click MovieInfo/BackButton", "click MovieList/BackButton", "click Series");
         Step(2);
         Assert.Equal("SERIES", TextOf("MovieList/Heading"));
         Assert.Equal(new[] { "Crime", "Sci-Fi" }, Texts("CategoryName"));
